@@ -14,6 +14,8 @@ namespace BelleRio.Tests
 	public class ExampleSiteTests
 	{
 		static readonly Uri Page = new Uri("http://127.0.0.1:8080/example.aspx");
+		// A request that reaches the host while it reloads the site gets no answer; WaitForPage asks again.
+		static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 		readonly CookieContainer cookies = new CookieContainer();
 		HttpClient client;
 
@@ -26,7 +28,7 @@ namespace BelleRio.Tests
 			string site = Path.Combine(root, "003_BelleRio/src/PollExample/");
 			string config = File.ReadAllText(site + "Web.config");
 			File.Delete(site + "App_Data/poll.db");
-			client = new HttpClient(new HttpClientHandler { CookieContainer = cookies });
+			client = new HttpClient(new HttpClientHandler { CookieContainer = cookies }) { Timeout = Wait };
 			Process server = Process.Start(new ProcessStartInfo("bash", root + "/start.sh") { UseShellExecute = false });
 			try
 			{
@@ -53,7 +55,7 @@ namespace BelleRio.Tests
 				File.WriteAllText(site + "Web.config", config.Replace("value=\"cookie\"", "value=\"ip\""));
 				WaitForPage("Total votes");
 				// "ip": the same address without the cookie votes nothing either.
-				client = new HttpClient();
+				client = new HttpClient { Timeout = Wait };
 				PostBack(page, button);
 				Assert.Equal("1", Total(client.GetStringAsync(Page).Result));
 			}

@@ -44,17 +44,18 @@ namespace BelleRio.Tests
 			Assert.Equal(new[] { 0, 0, 0 }, Hits(poll.Results));
 		}
 
+		// Rounded shares that don't add up to 100 give the difference to the first largest one.
 		[Fact]
-		public void VoteIsStoredAndChangesShares()
+		public void VoteIsStoredAndSharesAddUpTo100()
 		{
 			Poll poll = new Poll(1);
-			poll.Vote(2, "10.0.0.1");
+			poll.Vote(1, "10.0.0.1");
 			poll.Vote(2, "10.0.0.2");
 			poll.Vote(3, "10.0.0.3");
 			Assert.Equal(3, poll.TotalVotes);
-			Assert.Equal(new[] { 0, 67, 33 }, Hits(poll.Results));
+			Assert.Equal(new[] { 34, 33, 33 }, Hits(poll.Results));
 			Assert.Equal(3, (int)Tools.ExecuteSQLScalar("SELECT COUNT(*) FROM POLLhit"));
-			Assert.Equal(new[] { 0, 67, 33 }, Hits(new Poll(1).Results));
+			Assert.Equal(new[] { 34, 33, 33 }, Hits(new Poll(1).Results));
 		}
 
 		[Fact]
@@ -71,17 +72,6 @@ namespace BelleRio.Tests
 		{
 			Exception e = Assert.Throws<Exception>(() => new Poll(99));
 			Assert.StartsWith("No PollTopic found", e.Message);
-		}
-
-		// The first answer with the largest share takes what rounding lost.
-		[Fact]
-		public void RoundedSharesAddUpTo100()
-		{
-			Poll poll = new Poll(1);
-			poll.Vote(1, "a");
-			poll.Vote(2, "b");
-			poll.Vote(3, "c");
-			Assert.Equal(new[] { 34, 33, 33 }, Hits(poll.Results));
 		}
 
 		[Fact]
