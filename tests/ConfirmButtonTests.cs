@@ -22,6 +22,9 @@ namespace BelleRio.Tests
 				string html = other.Render("Delete this poll?");
 				Match onclick = Regex.Match(html, "onclick=\"([^\"]*)\"");
 				Assert.Equal("return confirm('Delete this poll?');", WebUtility.HtmlDecode(onclick.Groups[1].Value));
+				// An apostrophe or a line break in the message stays inside the script's string.
+				onclick = Regex.Match(other.Render("Don't go.\nReally?"), "onclick=\"([^\"]*)\"");
+				Assert.Matches(@"^return confirm\('([^'\\\r\n]|\\.)*'\);$", WebUtility.HtmlDecode(onclick.Groups[1].Value));
 			}
 			finally
 			{

@@ -1,3 +1,4 @@
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -13,7 +14,7 @@ namespace BelleRio.WebControls
 		{
 			// The click handler returns the confirm() result, so choosing Cancel stops the form
 			// from posting.
-			writer.AddAttribute("onclick", "return confirm('" + ConfirmMessage + "');");
+			writer.AddAttribute("onclick", "return confirm('" + HttpUtility.JavaScriptStringEncode(ConfirmMessage) + "');");
 			base.AddAttributesToRender(writer);
 		}
 	}
