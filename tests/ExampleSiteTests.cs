@@ -49,6 +49,11 @@ namespace BelleRio.Tests
 				PostBack(page, button);
 				Assert.Equal("1", Total(client.GetStringAsync(Page).Result));
 
+				// A total above 32767 still takes a vote.
+				Process.Start("sqlite3", site + "App_Data/poll.db \"WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i+1 FROM n WHERE i<32767) INSERT INTO POLLhit (POLLquestionID, IPaddress) SELECT 1, '10.0.0.1' FROM n;\"").WaitForExit();
+				client = new HttpClient { Timeout = Wait };
+				Assert.Equal("32769", Total(PostBack(client.GetStringAsync(Page).Result, button)));
+
 				// The host reloads the site when Web.config changes.
 				File.WriteAllText(site + "Web.config", config.Replace("value=\"cookie\"", "value=\"other\""));
 				WaitForPage("Bad configuration in Web.config");
@@ -57,7 +62,7 @@ namespace BelleRio.Tests
 				// "ip": the same address without the cookie votes nothing either.
 				client = new HttpClient { Timeout = Wait };
 				PostBack(page, button);
-				Assert.Equal("1", Total(client.GetStringAsync(Page).Result));
+				Assert.Equal("32769", Total(client.GetStringAsync(Page).Result));
 			}
 			finally
 			{

@@ -115,7 +115,7 @@ namespace BelleRio.WebControls_Beta
 				CurrentPOLL.Vote(Convert.ToInt16(e.CommandArgument),Request.UserHostAddress);
 
 				// Increment total votes
-				TotalVotes.Text = Convert.ToString(Convert.ToInt16(TotalVotes.Text)+1);
+				TotalVotes.Text = Convert.ToString(Convert.ToInt32(TotalVotes.Text)+1);
 
 				// Check if must block voting for this request
 				if (ConfigurationSettings.AppSettings["POLL_VotedCheck"] != "none")
