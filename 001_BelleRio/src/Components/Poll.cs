@@ -47,9 +47,12 @@ namespace BelleRio.Components
 			 
 			// Search for PollTopic datas
 			rs = Tools.ExecuteSQLReader("SELECT [Name],Description,  (SELECT     COUNT(*) FROM POLLhit,POLLquestion WHERE POLLquestion.ID=POLLquestionID AND POLLtopicID=" + topicID + ") as Total  FROM POLLtopic WHERE ID=" + topicID + ";");
-			// The reader owns the connection; on this throw it is not closed.
+			// The reader owns the connection, so it is closed before this throw.
 			if (rs.Read()==false)
+			{
+				rs.Close();
 				throw new Exception("No PollTopic found . Did you specify TopicID parameter ? ");
+			}
 			
 			this.TopicID = topicID;
 			this.Name = ((string)rs["Name"]);

@@ -34,12 +34,17 @@ namespace BelleRio.Data
 			
 			// Open connection
 			myCommand.Connection.Open();
-			
-			// Execute scalar
-			ret = myCommand.ExecuteScalar();
-			
-			// Close connection
-			myCommand.Connection.Close();
+
+			try
+			{
+				// Execute scalar
+				ret = myCommand.ExecuteScalar();
+			}
+			finally
+			{
+				// Close connection, also when the statement fails
+				myCommand.Connection.Close();
+			}
 			
 			// Return value
 			return ret;
@@ -56,12 +61,17 @@ namespace BelleRio.Data
 			
 			// Open connection
 			myCommand.Connection.Open();
-			
-			// Execute scalar
-			ret = myCommand.ExecuteScalar();
-			
-			// Close connection
-			myCommand.Connection.Close();
+
+			try
+			{
+				// Execute scalar
+				ret = myCommand.ExecuteScalar();
+			}
+			finally
+			{
+				// Close connection, also when the statement fails
+				myCommand.Connection.Close();
+			}
 			
 			// Return value
 			return ret;
@@ -78,11 +88,16 @@ namespace BelleRio.Data
 			// Open connection
 			myCommand.Connection.Open();
 
-			// Execute target
-			myCommand.ExecuteNonQuery();
-			
-			// Close connection
-			myCommand.Connection.Close();
+			try
+			{
+				// Execute target
+				myCommand.ExecuteNonQuery();
+			}
+			finally
+			{
+				// Close connection, also when the statement fails
+				myCommand.Connection.Close();
+			}
 		}
 		
 		// Executes a parameterized SQL statement that does not return any value or rows from the db
@@ -96,11 +111,16 @@ namespace BelleRio.Data
 			// Open connection
 			myCommand.Connection.Open();
 
-			// Execute target
-			myCommand.ExecuteNonQuery();
-			
-			// Close connection
-			myCommand.Connection.Close();
+			try
+			{
+				// Execute target
+				myCommand.ExecuteNonQuery();
+			}
+			finally
+			{
+				// Close connection, also when the statement fails
+				myCommand.Connection.Close();
+			}
 		}
 		
 		// Prepares query

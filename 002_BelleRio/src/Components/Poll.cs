@@ -32,7 +32,7 @@ namespace BelleRio.Components{
 			r= PollDAL.ExecuteSQLReader(SQL);
 			// An empty result means no topic with this ID, so construction fails rather than
 			// leaving Name and Description unset.
-			if(!r.Read()) throw new Exception("No PollTopic found . Did you specify TopicID parameter ? ");
+			if(!r.Read()){ r.Close(); throw new Exception("No PollTopic found . Did you specify TopicID parameter ? ");}
 			//get values from database
 			TopicID= topicID;
 			Name=(string)r["Name"];

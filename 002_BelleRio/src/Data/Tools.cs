@@ -62,8 +62,9 @@ namespace BelleRio.Data{
 			OleDbCommand myCommand= PrepareSQLQuery(SQL);
 			myCommand.Connection.Open();
 			// ExecuteScalar gives the first column of the first row, or null when no row matches.
-			object obj= myCommand.ExecuteScalar();
-			myCommand.Connection.Close();
+			object obj;
+			try{ obj= myCommand.ExecuteScalar(); }
+			finally{ myCommand.Connection.Close(); }
 			return obj;
 		}
 
@@ -77,8 +78,9 @@ namespace BelleRio.Data{
 		{
 			OleDbCommand myCommand= PrepareSQLQuery(SQL, parameters);
 			myCommand.Connection.Open();
-			object obj= myCommand.ExecuteScalar();
-			myCommand.Connection.Close();
+			object obj;
+			try{ obj= myCommand.ExecuteScalar(); }
+			finally{ myCommand.Connection.Close(); }
 			return obj;
 		}
 	
@@ -90,8 +92,8 @@ namespace BelleRio.Data{
 		{
 			OleDbCommand myCommand= PrepareSQLQuery(SQL);
 			myCommand.Connection.Open();
-			myCommand.ExecuteNonQuery();
-			myCommand.Connection.Close();		
+			try{ myCommand.ExecuteNonQuery(); }
+			finally{ myCommand.Connection.Close(); }		
 		}
 
 		/// <summary>
@@ -103,8 +105,8 @@ namespace BelleRio.Data{
 		{
 			OleDbCommand myCommand= PrepareSQLQuery(SQL, parameters);
 			myCommand.Connection.Open();
-			myCommand.ExecuteNonQuery();
-			myCommand.Connection.Close();
+			try{ myCommand.ExecuteNonQuery(); }
+			finally{ myCommand.Connection.Close(); }
 		}
 
 		/// <summary>
