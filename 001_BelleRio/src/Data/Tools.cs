@@ -149,7 +149,6 @@ namespace BelleRio.Data
 			OleDbCommand myCommand;
 			OleDbDataReader myReader;
 			DataTable schemaTable;
-			DataRow targetRow;
 			DataTable tmp = new DataTable();
 			DataColumn trgColumn;
 			DataRow trgRow;
@@ -167,8 +166,7 @@ namespace BelleRio.Data
 			schemaTable = myReader.GetSchemaTable();
 
 			// Create the target schema
-			foreach (DataRow targetRow_loopVariable in schemaTable.Rows) {
-				targetRow = targetRow_loopVariable;
+			foreach (DataRow targetRow in schemaTable.Rows) {
 				trgColumn = new DataColumn((string)targetRow["ColumnName"], (Type)targetRow["DataType"]);
 				tmp.Columns.Add(trgColumn);
 			}
