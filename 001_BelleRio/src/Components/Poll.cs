@@ -107,7 +107,7 @@ namespace BelleRio.Components
 				// With no votes recorded, hits keeps its initial 0 for every answer, so all shares
 				// show 0 and no row is picked for compensation.
 				if(this._TotalVotes!=0)
-					hits = (int)Math.Round(Convert.ToDouble(rs["Hits"])/this._TotalVotes*(double)100);
+					hits = (int)Math.Round(Convert.ToDouble(rs["Hits"])/this._TotalVotes*100);
 				result["Hits"] = hits;
 				
 				// Search for max hits
